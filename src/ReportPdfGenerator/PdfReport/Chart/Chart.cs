@@ -1,0 +1,169 @@
+using AlvotoSaubReport.Model;
+using iText.Kernel.Colors;
+using iText.Kernel.Font;
+using iText.Kernel.Geom;
+using iText.Kernel.Pdf.Canvas;
+using Color = iText.Kernel.Colors.Color;
+using Rectangle = iText.Kernel.Geom.Rectangle;
+
+namespace DrateZa.Chart;
+internal class Chart
+{
+	readonly Color colorHeaderText;
+	readonly Color colorHeaderRectStroke;
+	Rectangle drawArea;
+	private readonly IReportDataSource dataSource;
+	private readonly WellInfoReport info;
+
+	public TableSeries TableSeries { get; set; }
+	public Grid Grid { get; set; }
+	public List<ModeParams> HeaderModes { get; set; }
+	public List<ModeParams> FeedRegulatorModes { get; set; }
+	public float MarginLeft { get; set; } = 20;
+	public float MarginRight { get; set; } = 20;
+	public float MarginTop { get; set; } = 35;
+	public float MarginBottom { get; set; } = 30;
+	public float FeedRegulatorWidth { get; set; } = 20;
+	public PdfFont FontBase { get; set; }
+
+	public List<Area> Areas { get; set; }
+	public Chart(IReportDataSource dataSource)
+	{
+		FontBase = PdfFontFactory.CreateFont(iText.Kernel.Font.StandardFonts.HELVETICA, "CP1251", PdfFontFactory.EmbeddingStrategy.PREFER_EMBEDDED);
+		this.dataSource = dataSource;
+		info = dataSource.GetWellInfo();
+		colorHeaderText = new DeviceRgb(64, 64, 64);
+		colorHeaderRectStroke = new DeviceRgb(180, 180, 180);
+
+	}
+
+	public bool Draw(PdfCanvas canvas, DateTime begin, TimeSpan step)
+	{
+		var data = GetSparedData(begin, step);
+		if (data == null || !data.Any()) return false;
+		drawArea = canvas.GetDocument().GetDefaultPageSize();
+		float offset0 = 10;
+		var headerHeight = DrawHeader(canvas);
+		var height = drawArea.GetHeight() - headerHeight - MarginBottom - MarginTop - offset0 * 2;
+
+		var rectDepth = new Rectangle(drawArea.GetX() + MarginLeft, drawArea.GetY() + MarginBottom, 70, height);
+		TableSeries?.Draw(canvas, rectDepth, begin, step, data);
+
+		var width = (drawArea.GetWidth() - FeedRegulatorWidth - MarginLeft - MarginRight - rectDepth.GetWidth() - offset0 * (Areas.Count - 1)) / Areas.Count;
+		var bottom = drawArea.GetBottom() + MarginBottom;
+		Rectangle rectBlackStrip = new Rectangle(drawArea.GetLeft() + rectDepth.GetWidth() + MarginLeft, bottom, drawArea.GetWidth() - rectDepth.GetWidth() - MarginLeft - MarginRight - FeedRegulatorWidth, height);
+		if (HeaderModes?.Any() == true)
+		{
+			RectangleSeries rIdle = new RectangleSeries(HeaderModes, a => a.Mode);
+			rIdle.Draw(canvas, rectBlackStrip, begin, step, data);
+		}
+		var rectFeedRegulator = new Rectangle(rectBlackStrip.GetRight(), bottom, FeedRegulatorWidth, height);
+		var gridFeedRegulator = new Grid() { Color = new DeviceRgb(180, 180, 180), HCount = 1, VCount = 1 };
+		gridFeedRegulator.Draw(canvas, rectFeedRegulator);
+		if (FeedRegulatorModes?.Any() == true)
+		{
+			RectangleSeries r = new RectangleSeries(FeedRegulatorModes, a => a.IdFeedRegulator);
+			r.Draw(canvas, rectFeedRegulator, begin, step, data);
+		}
+		for (int i = 0; i < Areas.Count; i++)
+		{
+			var posPading = new Rectangle(drawArea.GetLeft() + MarginLeft + rectDepth.GetWidth() + (width + offset0) * i, bottom, width, height);
+			Areas[i].FontBase = FontBase;
+			Areas[i].Draw(canvas, posPading, begin, step, data);
+		}
+
+		return true;
+	}
+
+	float DrawHeader(PdfCanvas canvas)
+	{
+		float legentsSeriesSize = 10;
+		float legentsSize = 6.5f;
+		float rectSize = 12;
+		float legentOffset = 3;
+		int fontSize = 8;
+		float offsetX = (legentsSize - fontSize) / 2;
+		float top = drawArea.GetTop() - MarginTop - 15;
+		float left = drawArea.GetX() + MarginLeft;
+		var offsetY = (drawArea.GetWidth() - MarginLeft - MarginRight) / (1 + Areas.Count);
+		canvas
+			.SetFontAndSize(FontBase, fontSize)
+			.SetStrokeColor(colorHeaderRectStroke);
+		float x = top;
+		DrawHeaderModes(canvas, x, left);
+		x = top - (legentsSeriesSize + legentOffset) * 5;
+		left += 80;
+		foreach (var area in Areas)
+		{
+			float y = x + legentsSeriesSize + legentOffset;
+			foreach (var serie in area.Series)
+			{
+				canvas.SetFillColor(serie.Color)
+					.Rectangle(left, y, rectSize, legentsSize)
+					.FillStroke()
+					.BeginText()
+					.MoveText(left + rectSize + legentOffset, y + offsetX)
+					.SetFillColor(colorHeaderText)
+					.ShowText(serie.Title).EndText();
+				y += legentsSeriesSize + legentOffset;
+			}
+			left += offsetY;
+		}
+		canvas.EndPath();
+		return top - x;
+	}
+
+	void DrawHeaderModes(PdfCanvas canvas, float y, float x)
+	{
+		if (HeaderModes == null || !HeaderModes.Any()) return;
+
+		float legentsSeriesSize = 10;
+		float rectSize = 12;
+		float legentOffset = 3;
+		int fontSize = 8;
+		float offsetX = (legentsSeriesSize - fontSize) / 2;
+		int i = 0;
+		int colIndent = 5;
+		foreach (var mode in HeaderModes)
+		{
+			var textY = y - (legentsSeriesSize + legentOffset) * (i % colIndent);
+			var textX = x + 80 * (i / colIndent);
+			canvas.SetFillColor(mode.Color)
+				.Rectangle(textX, textY, rectSize, legentsSeriesSize)
+				.FillStroke()
+				.BeginText()
+				.MoveText(textX + rectSize + legentOffset, textY + offsetX)
+				.SetFillColor(colorHeaderText)
+				.ShowText(mode.Text).EndText();
+			i++;
+		}
+
+		canvas.EndPath();
+	}
+
+	IEnumerable<DataSaubReport> GetSparedData(DateTime begin, TimeSpan step)
+	{
+		try
+		{
+			if (step.TotalSeconds < 1) step = TimeSpan.FromSeconds(1);
+
+			begin = begin.FromTimeZoneOffsetHours(info.TimeZoneOffsetTotalHours);
+			var data = dataSource.GetDataSaubItems(begin, begin + step).ToList();
+			var cnt = data.Count();
+			int ratio = (int)Math.Ceiling(cnt * 1d / 1024);
+			if (ratio > 1)
+				data = data.Where(d => (((d.Date.DayOfYear * 24 + d.Date.Hour) * 60 + d.Date.Minute) * 60 + d.Date.Second) % ratio == 0).ToList();
+			var list = data.Select(d =>
+			{
+				d.Date = d.Date.ToTimeZoneOffsetHours(info.TimeZoneOffsetTotalHours);
+				return d;
+			}).ToList();
+			return list;
+		}
+		catch (Exception)
+		{
+
+		}
+		return null;
+	}
+}
