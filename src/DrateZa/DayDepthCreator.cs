@@ -74,7 +74,7 @@ internal class DayDepthCreator : PagesCreatorBase
 
         var timePerLine = (End - Begin) / grid.VCount;
 
-        area.Draw(canvas, chartRect, Begin, timePerLine, itemsInPeriodTimeout);
+        area.Draw(canvas, chartRect, Begin, End - Begin, itemsInPeriodTimeout);
     }
 
     public override int GetPagesCount()

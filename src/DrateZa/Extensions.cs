@@ -39,4 +39,8 @@ public static class Extensions
 
         return r;
     }
+
+    public static DateTime FromTimeZoneOffsetHours(this DateTime date, double hours) => date.AddHours(-hours);
+
+    public static DateTime ToTimeZoneOffsetHours(this DateTime date, double hours) => date.AddHours(hours);
 }

@@ -63,7 +63,7 @@ namespace DrateZa.Chart
 
             foreach (var item in data)
             {
-                if (t.id != item.Mode)
+                if (t.id != (accessor(item) ?? -1))
                 {
                     t = new ModeRect { id = accessor(item) ?? -1, date = item.Date };
                     ret.Add(t);

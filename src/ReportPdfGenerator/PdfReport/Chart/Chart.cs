@@ -29,7 +29,7 @@ internal class Chart
 	public List<Area> Areas { get; set; }
 	public Chart(IReportDataSource dataSource)
 	{
-		FontBase = PdfFontFactory.CreateFont(iText.Kernel.Font.StandardFonts.HELVETICA, "CP1251", PdfFontFactory.EmbeddingStrategy.PREFER_EMBEDDED);
+		FontBase = PdfFontFactory.CreateFont(iText.IO.Font.Constants.StandardFonts.HELVETICA, "CP1251", PdfFontFactory.EmbeddingStrategy.PREFER_EMBEDDED);
 		this.dataSource = dataSource;
 		info = dataSource.GetWellInfo();
 		colorHeaderText = new DeviceRgb(64, 64, 64);

@@ -129,6 +129,8 @@ public class ReprotGeneratorPdf : IReportGenerator
 		if (WithCharts)
 		{
 			OnProgressInvoke("Формируется страница графиков.", float.NaN);
+			dayDepthCreator.AddPages(document);
+			document.Add(new AreaBreak(AreaBreakType.NEXT_PAGE));
 			chartPagesCreator.AddPages(document);
 		}
 
@@ -190,6 +192,7 @@ public class ReprotGeneratorPdf : IReportGenerator
 		{
 			var chartPages = chartPagesCreator.GetPagesCount();
 			pages += chartPages > 0 ? chartPages : 0;
+			pages += dayDepthCreator.GetPagesCount();
 		}
 
 		if (WithEvents)
