@@ -48,6 +48,22 @@ public class ReportTests
 	}
 
 	[Fact]
+	public void Make_PutsTheLogoStandingBesideTheAssemblyOnTheTitlePage()
+	{
+		var logo = Path.Combine(AppContext.BaseDirectory, "logo_720x404.png");
+		File.WriteAllBytes(logo, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAIAAAB7QOjdAAAADUlEQVR4nGP4zwAE/wEHAAH/4iOeWQAAAABJRU5ErkJggg=="));
+		try
+		{
+			using var pdf = Make(new TestDataSource(), g => g.WithEvents = true, out _);
+			Assert.Single(pdf.GetPage(1).GetImages());
+		}
+		finally
+		{
+			File.Delete(logo);
+		}
+	}
+
+	[Fact]
 	public void Make_ReportsRisingProgressUpToTheEnd()
 	{
 		var events = new List<(string? operation, float progress, int page, int total)>();

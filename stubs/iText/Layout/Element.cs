@@ -85,16 +85,22 @@ public class Table : AbstractElement
 public class Image : AbstractElement
 {
 	readonly Sharp.Image image;
+	readonly Sharp.Paragraph paragraph = new();
 
 	public Image(ImageData img) => image = img.Image;
 
 	public Image Scale(float horizontalScaling, float verticalScaling) { image.ScalePercent(horizontalScaling * 100, verticalScaling * 100); return this; }
 	public Image SetHeight(float height) { image.ScaleAbsolute(image.ScaledWidth * height / image.ScaledHeight, height); return this; }
-	public Image SetMarginTop(float value) { image.SpacingBefore = value; return this; }
-	public Image SetMarginBottom(float value) { image.SpacingAfter = value; return this; }
-	public Image SetHorizontalAlignment(HorizontalAlignment horizontalAlignment) { image.Alignment = (int)horizontalAlignment; return this; }
+	public Image SetMarginTop(float value) { paragraph.SpacingBefore = value; return this; }
+	public Image SetMarginBottom(float value) { paragraph.SpacingAfter = value; return this; }
+	public Image SetHorizontalAlignment(HorizontalAlignment horizontalAlignment) { paragraph.Alignment = (int)horizontalAlignment; return this; }
 
-	internal override Sharp.IElement ToSharp(PdfFont font) => image;
+	// iTextSharp keeps the margins of a paragraph, not of an image
+	internal override Sharp.IElement ToSharp(PdfFont font)
+	{
+		paragraph.Add(new Sharp.Chunk(image, 0, 0, true));
+		return paragraph;
+	}
 }
 
 public class AreaBreak
