@@ -140,7 +140,7 @@ public class ReportTests
 
 		// the strip is 20 pt wide and ends 20 pt before the page's right edge
 		var colours = pdf.GetPage(3).Paths.Where(p => p.IsFilled && Math.Abs(p.GetBoundingRectangle()!.Value.Left - 555) < 1)
-			.Select(p => p.FillColor.ToRGBValues()).Distinct();
+			.Select(p => p.FillColor!.ToRGBValues()).Distinct();
 		Assert.Equal([(0d, 1d, 0d), (1d, 0d, 0d)], colours);
 	}
 
@@ -160,7 +160,7 @@ public class ReportTests
 		using var pdf = Make(new TestDataSource(), g => g.WithCharts = true, out int pagesCount);
 
 		Assert.Equal(pagesCount, pdf.NumberOfPages);
-		var depth = pdf.GetPage(2).Paths.Single(p => p.IsStroked && p.StrokeColor.ToRGBValues() == (0, 0, 0));
+		var depth = pdf.GetPage(2).Paths.Single(p => p.IsStroked && p.StrokeColor!.ToRGBValues() == (0, 0, 0));
 		var heights = depth.SelectMany(s => s.Commands).OfType<PdfSubpath.Line>().Select(l => l.To.Y).ToList();
 		// time runs down the page: the middle of the data stands in the middle of the page
 		Assert.InRange(heights[heights.Count / 2], 300, 540);
