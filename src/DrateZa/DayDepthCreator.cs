@@ -72,8 +72,6 @@ internal class DayDepthCreator : PagesCreatorBase
                 }
         };
 
-        var timePerLine = (End - Begin) / grid.VCount;
-
         area.Draw(canvas, chartRect, Begin, End - Begin, itemsInPeriodTimeout);
     }
 
