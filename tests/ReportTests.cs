@@ -145,6 +145,18 @@ public class ReportTests
 	}
 
 	[Fact]
+	public void Charts_RowsWithoutBitDepthLeaveItsCellEmpty()
+	{
+		var source = new TestDataSource { Length = TimeSpan.FromHours(1) };
+		source.BitDepth = date => date < source.Start.AddMinutes(30) ? 990 : null;
+		using var pdf = Make(source, g => g.WithCharts = true, out _);
+
+		// each row of the table reads time, bit depth, well depth
+		Assert.Contains("19:589901029", pdf.GetPage(3).Text);
+		Assert.Contains("19:591030", pdf.GetPage(3).Text);
+	}
+
+	[Fact]
 	public void NiceNumber_RoundsToATwentiethOfTheNextPowerOfTen()
 	{
 		Assert.Equal(1500, Extensions.NiceNumber(1644));
@@ -165,5 +177,24 @@ public class ReportTests
 		// time runs down the page: the middle of the data stands in the middle of the page
 		Assert.InRange(heights[heights.Count / 2], 300, 540);
 		Assert.InRange(heights.Min(), 19, 30);
+	}
+
+	[Fact]
+	public void DepthOverview_DrawsRecordsThatStandOffWholeMinutes()
+	{
+		// 6300 records keep one record in four seconds; each record stands 30 s past a whole minute
+		var source = new TestDataSource { Start = new(2026, 3, 1, 16, 30, 30, DateTimeKind.Utc), Length = TimeSpan.FromHours(105) };
+		using var pdf = Make(source, g => { g.WithCharts = true; g.Step = TimeSpan.FromHours(2); }, out _);
+
+		Assert.Contains(pdf.GetPage(2).Paths, p => p.IsStroked && p.StrokeColor!.ToRGBValues() == (0, 0, 0));
+	}
+
+	[Fact]
+	public void DepthOverview_StaysEmptyWithoutData()
+	{
+		using var pdf = Make(new TestDataSource { Length = TimeSpan.Zero }, g => g.WithCharts = true, out int pagesCount);
+
+		Assert.Equal(2, pagesCount);
+		Assert.DoesNotContain(pdf.GetPage(2).Paths, p => p.IsStroked && p.StrokeColor!.ToRGBValues() == (0, 0, 0));
 	}
 }

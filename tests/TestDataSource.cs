@@ -10,6 +10,7 @@ class TestDataSource : IReportDataSource
 	public double Offset { get; set; } = 3;
 	public string Well { get; set; } = "101";
 	public Func<DateTime, int?> FeedRegulator { get; set; } = _ => 1;
+	public Func<DateTime, double?> BitDepth { get; set; } = _ => 990;
 	public List<MessageReport> Messages { get; } = new();
 	public DateTime LocalStart => Start.AddHours(Offset);
 	public DateTime LocalStop => LocalStart + Length;
@@ -30,7 +31,7 @@ class TestDataSource : IReportDataSource
 	{
 		for (var date = Start; date < Start + Length; date = date.AddMinutes(1))
 			if (date >= begin && date < end)
-				yield return new() { Date = date, Mode = 1, IdFeedRegulator = FeedRegulator(date), WellDepth = 1000 + (date - Start).TotalMinutes, BitDepth = 990, RotorSpeed = 60 };
+				yield return new() { Date = date, Mode = 1, IdFeedRegulator = FeedRegulator(date), WellDepth = 1000 + (date - Start).TotalMinutes, BitDepth = BitDepth(date), RotorSpeed = 60 };
 	}
 
 	public IEnumerable<MessageReport> GetMessages(DateTime begin, DateTime end) => Messages.Where(m => m.Date >= begin && m.Date < end);

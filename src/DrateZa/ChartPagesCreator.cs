@@ -80,8 +80,8 @@ internal class ChartPagesCreator : PagesCreatorBase
             Color = chart.Grid.Color,
             FontBase = FontBase!,
             StepsCount = chart.Grid.VCount,
-            WellDepthAccessor = a => (float)a.WellDepth!.Value,
-            BitDepthAccessor = a => (float)a.BitDepth!.Value,
+            WellDepthAccessor = a => (float?)a.WellDepth,
+            BitDepthAccessor = a => (float?)a.BitDepth,
         };
         HeaderPrefix = "Раздел \"графики\"";
         this.dataSource = dataSource;

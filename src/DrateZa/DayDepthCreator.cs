@@ -34,13 +34,14 @@ internal class DayDepthCreator : PagesCreatorBase
                             select i;
 
         var itemsCount = itemsInPeriod.Count();
+        if (itemsCount == 0) return;
         int timeoutRatio = (int)Math.Ceiling(1.0 * itemsCount / 2048);
 
         Begin = itemsInPeriod.First().Date;
         End = itemsInPeriod.Last().Date;
 
         var itemsInPeriodTimeout = (from d in itemsInPeriod
-                                    where (((d.Date.DayOfYear * 24 + d.Date.Hour) * 60 + d.Date.Minute) * 60 + d.Date.Second) % timeoutRatio == 0
+                                    where (long)(d.Date - Begin).TotalSeconds % timeoutRatio == 0
                                     select d).ToList();
 
         Grid grid = new()
