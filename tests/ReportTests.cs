@@ -182,7 +182,7 @@ public class ReportTests
 	[Fact]
 	public void DepthOverview_DrawsRecordsThatStandOffWholeMinutes()
 	{
-		// 6300 records keep one record in four seconds; each record stands 30 s past a whole minute
+		// 6300 records make the ratio 4; each record stands 30 s past a whole minute
 		var source = new TestDataSource { Start = new(2026, 3, 1, 16, 30, 30, DateTimeKind.Utc), Length = TimeSpan.FromHours(105) };
 		using var pdf = Make(source, g => { g.WithCharts = true; g.Step = TimeSpan.FromHours(2); }, out _);
 
