@@ -27,9 +27,9 @@ internal class TitlePageCreator : PagesCreatorBase
 			document.Add(Logo);
 		}
 
-		var modeloztext = WithCharts ? "ВРЕМЕННАЯ ДИАГРАММА" : "";
-		modeloztext += WithEvents ? ((WithCharts) ? "\r\n И ЖУРНАЛ СОБЫТИЙ" : "ЖУРНАЛ СОБЫТИЙ") : "";
-		Paragraph h1 = new Paragraph(modeloztext)
+		var titleText = WithCharts ? "ВРЕМЕННАЯ ДИАГРАММА" : "";
+		titleText += WithEvents ? ((WithCharts) ? "\r\n И ЖУРНАЛ СОБЫТИЙ" : "ЖУРНАЛ СОБЫТИЙ") : "";
+		Paragraph h1 = new Paragraph(titleText)
 				.AddStyle(StyleH1);
 		document.Add(h1);
 
