@@ -51,25 +51,25 @@ internal class Chart
 
 		var width = (drawArea.GetWidth() - FeedRegulatorWidth - MarginLeft - MarginRight - rectDepth.GetWidth() - offset0 * (Areas.Count - 1)) / Areas.Count;
 		var bottom = drawArea.GetBottom() + MarginBottom;
-		Rectangle rectBlackStrip = new Rectangle(drawArea.GetLeft() + rectDepth.GetWidth() + MarginLeft, bottom, drawArea.GetWidth() - rectDepth.GetWidth() - MarginLeft - MarginRight - FeedRegulatorWidth, height);
+		Rectangle rectModes = new Rectangle(drawArea.GetLeft() + rectDepth.GetWidth() + MarginLeft, bottom, drawArea.GetWidth() - rectDepth.GetWidth() - MarginLeft - MarginRight - FeedRegulatorWidth, height);
 		if (HeaderModes?.Any() == true)
 		{
-			RectangleSeries rIdle = new RectangleSeries(HeaderModes, a => a.Mode);
-			rIdle.Draw(canvas, rectBlackStrip, begin, step, data);
+			RectangleSeries modeSeries = new RectangleSeries(HeaderModes, a => a.Mode);
+			modeSeries.Draw(canvas, rectModes, begin, step, data);
 		}
-		var rectFeedRegulator = new Rectangle(rectBlackStrip.GetRight(), bottom, FeedRegulatorWidth, height);
+		var rectFeedRegulator = new Rectangle(rectModes.GetRight(), bottom, FeedRegulatorWidth, height);
 		var gridFeedRegulator = new Grid() { Color = new DeviceRgb(180, 180, 180), HCount = 1, VCount = 1 };
 		gridFeedRegulator.Draw(canvas, rectFeedRegulator);
 		if (FeedRegulatorModes?.Any() == true)
 		{
-			RectangleSeries r = new RectangleSeries(FeedRegulatorModes, a => a.IdFeedRegulator);
-			r.Draw(canvas, rectFeedRegulator, begin, step, data);
+			RectangleSeries feedRegulatorSeries = new RectangleSeries(FeedRegulatorModes, a => a.IdFeedRegulator);
+			feedRegulatorSeries.Draw(canvas, rectFeedRegulator, begin, step, data);
 		}
 		for (int i = 0; i < Areas.Count; i++)
 		{
-			var posPading = new Rectangle(drawArea.GetLeft() + MarginLeft + rectDepth.GetWidth() + (width + offset0) * i, bottom, width, height);
+			var rectArea = new Rectangle(drawArea.GetLeft() + MarginLeft + rectDepth.GetWidth() + (width + offset0) * i, bottom, width, height);
 			Areas[i].FontBase = FontBase;
-			Areas[i].Draw(canvas, posPading, begin, step, data);
+			Areas[i].Draw(canvas, rectArea, begin, step, data);
 		}
 
 		return true;
@@ -77,62 +77,62 @@ internal class Chart
 
 	float DrawHeader(PdfCanvas canvas)
 	{
-		float legentsSeriesSize = 10;
-		float legentsSize = 6.5f;
+		float legendsSeriesSize = 10;
+		float legendsSize = 6.5f;
 		float rectSize = 12;
-		float legentOffset = 3;
+		float legendOffset = 3;
 		int fontSize = 8;
-		float offsetX = (legentsSize - fontSize) / 2;
+		float textOffsetY = (legendsSize - fontSize) / 2;
 		float top = drawArea.GetTop() - MarginTop - 15;
 		float left = drawArea.GetX() + MarginLeft;
-		var offsetY = (drawArea.GetWidth() - MarginLeft - MarginRight) / (1 + Areas.Count);
+		var columnWidth = (drawArea.GetWidth() - MarginLeft - MarginRight) / (1 + Areas.Count);
 		canvas
 			.SetFontAndSize(FontBase, fontSize)
 			.SetStrokeColor(colorHeaderRectStroke);
-		float x = top;
-		DrawHeaderModes(canvas, x, left);
-		x = top - (legentsSeriesSize + legentOffset) * 5;
+		float legendsY = top;
+		DrawHeaderModes(canvas, legendsY, left);
+		legendsY = top - (legendsSeriesSize + legendOffset) * 5;
 		left += 80;
 		foreach (var area in Areas)
 		{
-			float y = x + legentsSeriesSize + legentOffset;
+			float y = legendsY + legendsSeriesSize + legendOffset;
 			foreach (var serie in area.Series)
 			{
 				canvas.SetFillColor(serie.Color)
-					.Rectangle(left, y, rectSize, legentsSize)
+					.Rectangle(left, y, rectSize, legendsSize)
 					.FillStroke()
 					.BeginText()
-					.MoveText(left + rectSize + legentOffset, y + offsetX)
+					.MoveText(left + rectSize + legendOffset, y + textOffsetY)
 					.SetFillColor(colorHeaderText)
 					.ShowText(serie.Title).EndText();
-				y += legentsSeriesSize + legentOffset;
+				y += legendsSeriesSize + legendOffset;
 			}
-			left += offsetY;
+			left += columnWidth;
 		}
 		canvas.EndPath();
-		return top - x;
+		return top - legendsY;
 	}
 
 	void DrawHeaderModes(PdfCanvas canvas, float y, float x)
 	{
 		if (HeaderModes == null || !HeaderModes.Any()) return;
 
-		float legentsSeriesSize = 10;
+		float legendsSeriesSize = 10;
 		float rectSize = 12;
-		float legentOffset = 3;
+		float legendOffset = 3;
 		int fontSize = 8;
-		float offsetX = (legentsSeriesSize - fontSize) / 2;
+		float textOffsetY = (legendsSeriesSize - fontSize) / 2;
 		int i = 0;
-		int colIndent = 5;
+		int rowsPerColumn = 5;
 		foreach (var mode in HeaderModes)
 		{
-			var textY = y - (legentsSeriesSize + legentOffset) * (i % colIndent);
-			var textX = x + 80 * (i / colIndent);
+			var textY = y - (legendsSeriesSize + legendOffset) * (i % rowsPerColumn);
+			var textX = x + 80 * (i / rowsPerColumn);
 			canvas.SetFillColor(mode.Color)
-				.Rectangle(textX, textY, rectSize, legentsSeriesSize)
+				.Rectangle(textX, textY, rectSize, legendsSeriesSize)
 				.FillStroke()
 				.BeginText()
-				.MoveText(textX + rectSize + legentOffset, textY + offsetX)
+				.MoveText(textX + rectSize + legendOffset, textY + textOffsetY)
 				.SetFillColor(colorHeaderText)
 				.ShowText(mode.Text).EndText();
 			i++;
