@@ -12,19 +12,19 @@ internal class Grid
 	{
 		var left = rectangle.GetX();
 		var right = rectangle.GetX() + rectangle.GetWidth();
-		var top = rectangle.GetY();
-		var bottom = rectangle.GetY() + rectangle.GetHeight();
+		var bottom = rectangle.GetY();
+		var top = rectangle.GetY() + rectangle.GetHeight();
 
 		var wStep = (rectangle.GetWidth()) / (HCount);
 		var hStep = rectangle.GetHeight() / (VCount);
 		canvas.SetStrokeColor(Color).SetLineWidth(0.1f);
 		float x = 0;
 		for (int i = 0; i <= HCount; i++, x = i * wStep)
-			canvas.MoveTo(left + x, top).LineTo(left + x, bottom);
+			canvas.MoveTo(left + x, bottom).LineTo(left + x, top);
 		canvas.Stroke().EndPath();
 		x = 0;
 		for (int i = 0; i <= VCount; i++, x = i * hStep)
-			canvas.MoveTo(left, bottom - x).LineTo(right, bottom - x);
+			canvas.MoveTo(left, top - x).LineTo(right, top - x);
 		canvas.Stroke().EndPath();
 	}
 }
