@@ -34,14 +34,13 @@ internal class Area
 		var max = result.max;
 		_ = DrawScale(canvas, rectangle, min, max);
 
-		var area = rectangle;
-		Grid?.Draw(canvas, area);
+		Grid?.Draw(canvas, rectangle);
 		foreach (var item in Series)
 		{
 			item.StepsCount = Grid.VCount;
 			item.MinValue = min;
 			item.MaxValue = max;
-			item.Draw(canvas, area, begin, step, data);
+			item.Draw(canvas, rectangle, begin, step, data);
 		}
 	}
 
@@ -99,8 +98,8 @@ internal class Area
 			.SetFillColor(Grid.Color);
 		for (int i = 0; i < steps; i++)
 		{
-			var price = min + (max - min) * i / (steps - 1);
-			var text = price.ToString(ScaleFormat, CultureInfo.InvariantCulture);
+			var value = min + (max - min) * i / (steps - 1);
+			var text = value.ToString(ScaleFormat, CultureInfo.InvariantCulture);
 			canvas.BeginText().MoveText(left + offset * i, y).ShowText(text).EndText();
 		}
 		return fontSize;
