@@ -93,7 +93,7 @@ internal class ChartPagesCreator : PagesCreatorBase
         DateTime b = Begin < analyzeResult.MinDate ? analyzeResult.MinDate : Begin;
         DateTime e = End > analyzeResult.MaxDate ? analyzeResult.MaxDate : End;
         TimeSpan span = e - b;
-        return (int)Math.Ceiling(1.0 * span / TimePerPage);
+        return (int)Math.Ceiling(span / TimePerPage);
     }
 
     public override void AddPages(Document document)
@@ -103,20 +103,19 @@ internal class ChartPagesCreator : PagesCreatorBase
 
         for (DateTime curDate = Begin; curDate < End; curDate += TimePerPage)
         {
-            DateTime pageDate = curDate;
-            DateTime pageBeginDate = curDate + TimePerPage;
+            DateTime pageEndDate = curDate + TimePerPage;
             PdfPage lastPage = document.GetPdfDocument().GetLastPage();
             PdfCanvas canvas = new(lastPage);
             if (!chart.Draw(canvas, curDate, TimePerPage))
                 continue;
 
-            if (lastDate.Day != pageDate.Day)
+            if (lastDate.Day != curDate.Day)
             {
-                lastDate = pageDate;
-                MakeBookmarkOnCurrentPage($"{pageDate:dd.MM.yyyy}", document, outLine);
+                lastDate = curDate;
+                MakeBookmarkOnCurrentPage($"{curDate:dd.MM.yyyy}", document, outLine);
             }
 
-            AddHeader(document, $" c {pageDate:dd.MM.yy HH:mm} по {pageBeginDate:dd.MM.yy HH:mm}");
+            AddHeader(document, $" c {curDate:dd.MM.yy HH:mm} по {pageEndDate:dd.MM.yy HH:mm}");
             AddFooter(document, $"{document.GetPdfDocument().GetNumberOfPages()}", TextAlignment.RIGHT);
             if (curDate + TimePerPage < End)
                 document.Add(new AreaBreak(AreaBreakType.NEXT_PAGE));
