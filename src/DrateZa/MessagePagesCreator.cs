@@ -28,9 +28,9 @@ internal class MessagePagesCreator : PagesCreatorBase
 
     public override int GetPagesCount()
     {
-        WellInfoReport wid = dataSource.GetWellInfo();
-        var utcBegin = Begin.FromTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
-        var utcEnd = End.FromTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
+        WellInfoReport wellInfo = dataSource.GetWellInfo();
+        var utcBegin = Begin.FromTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
+        var utcEnd = End.FromTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
         var messages = dataSource.GetMessages(utcBegin, utcEnd);
         int total = messages.Count();
         return (int)Math.Ceiling(1.0 * total / MessagesPerPage);
@@ -38,17 +38,15 @@ internal class MessagePagesCreator : PagesCreatorBase
 
     public override void AddPages(Document document)
     {
-        WellInfoReport wid = dataSource.GetWellInfo();
-        var utcBegin = Begin.FromTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
-        var utcEnd = End.FromTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
+        WellInfoReport wellInfo = dataSource.GetWellInfo();
+        var utcBegin = Begin.FromTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
+        var utcEnd = End.FromTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
 
         var messages = dataSource.GetMessages(utcBegin, utcEnd);
         var total = messages.Count();
 
         if (total == 0)
             return;
-
-        int pagesCount = (int)Math.Ceiling(1.0 * total / MessagesPerPage);
 
         float pageWidth = document.GetPdfDocument().GetDefaultPageSize().GetWidth();
         float col0 = 60;
@@ -67,7 +65,7 @@ internal class MessagePagesCreator : PagesCreatorBase
             var part = messages.Skip(i).Take(MessagesPerPage).ToList();
             foreach (var msg in part)
             {
-                var date = msg.Date.ToTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
+                var date = msg.Date.ToTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
                 var dateCell = new Paragraph(date.ToString("dd.MM.yyyy")).AddStyle(StyleBase)
                     .SetTextAlignment(TextAlignment.CENTER);
                 var timeCell = new Paragraph(date.ToString("HH:mm:ss")).AddStyle(StyleBase)
@@ -86,9 +84,9 @@ internal class MessagePagesCreator : PagesCreatorBase
                 }
             }
 
-            var partStartTime = part[0].Date.ToTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
-            var partEndtTime = part[part.Count - 1].Date.ToTimeZoneOffsetHours(wid.TimeZoneOffsetTotalHours);
-            AddHeader(document, $" c {partStartTime:dd.MM.yy HH:mm} по {partEndtTime:dd.MM.yy HH:mm}");
+            var partStartTime = part[0].Date.ToTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
+            var partEndTime = part[part.Count - 1].Date.ToTimeZoneOffsetHours(wellInfo.TimeZoneOffsetTotalHours);
+            AddHeader(document, $" c {partStartTime:dd.MM.yy HH:mm} по {partEndTime:dd.MM.yy HH:mm}");
             document.Add(table);
             AddFooter(document, $"{document.GetPdfDocument().GetNumberOfPages()}", TextAlignment.RIGHT);
             document.Add(new AreaBreak(AreaBreakType.NEXT_PAGE));
