@@ -27,7 +27,6 @@ namespace DrateZa.Chart
             var Bottom = rectangle.GetBottom();
             if (!data.Any() || Width < 0.01 || Height < 0.01 || step.Ticks == 0) return;
             if (MaxValue == MinValue) return;
-            DateTime end = begin + step;
             double scaleX = Width / (MaxValue - MinValue);
             double scaleY = Height / step.TotalSeconds;
             double currentVal = Accessor(data.First()) ?? 0;

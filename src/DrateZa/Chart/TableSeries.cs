@@ -69,18 +69,18 @@ namespace DrateZa.Chart
             if (leftRow == null && rightRow == null) return default;
             if (leftRow == null && rightRow != null)
             {
-                return (double?)accessor(rightRow);
+                return accessor(rightRow);
             }
             if (rightRow == null && leftRow != null)
             {
-                return (double?)accessor(leftRow);
+                return accessor(leftRow);
             }
-            if (leftRow.Date == rightRow.Date) return (double?)accessor(leftRow);
+            if (leftRow.Date == rightRow.Date) return accessor(leftRow);
             var accessorLeft = accessor(leftRow);
             var accessorRight = accessor(rightRow);
             var dMax = accessorRight - accessorLeft;
             double timeInterval = (rightRow.Date - leftRow.Date).TotalSeconds;
-            var rateOffset = (double?)dMax / timeInterval;
+            var rateOffset = dMax / timeInterval;
             double? dx = accessorLeft + rateOffset * (date - leftRow.Date).TotalSeconds;
             return dx;
         }
