@@ -17,7 +17,6 @@ internal class PdfDocumentEventHandler : IEventHandler
     {
         if(currentEvent is PdfDocumentEvent documentEvent)
         {
-            PdfPage page = documentEvent.GetPage();
             PdfDocument document = documentEvent.GetDocument();
             var count = document.GetNumberOfPages();
             if (lastPageCount != count)

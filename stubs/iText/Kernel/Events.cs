@@ -18,6 +18,5 @@ public class PdfDocumentEvent : Event
 
 	internal PdfDocumentEvent(PdfPage page) => this.page = page;
 
-	public PdfPage GetPage() => page;
 	public PdfDocument GetDocument() => page.Document;
 }
