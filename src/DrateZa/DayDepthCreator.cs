@@ -35,14 +35,14 @@ internal class DayDepthCreator : PagesCreatorBase
 
         var itemsCount = itemsInPeriod.Count();
         if (itemsCount == 0) return;
-        int timeoutRatio = (int)Math.Ceiling(1.0 * itemsCount / 2048);
+        int ratio = (int)Math.Ceiling(1.0 * itemsCount / 2048);
 
         Begin = itemsInPeriod.First().Date;
         End = itemsInPeriod.Last().Date;
 
-        var itemsInPeriodTimeout = (from d in itemsInPeriod
-                                    where (long)(d.Date - Begin).TotalSeconds % timeoutRatio == 0
-                                    select d).ToList();
+        var sparseItems = (from d in itemsInPeriod
+                           where (long)(d.Date - Begin).TotalSeconds % ratio == 0
+                           select d).ToList();
 
         Grid grid = new()
         {
@@ -59,8 +59,8 @@ internal class DayDepthCreator : PagesCreatorBase
         Area area = new()
         {
             Grid = grid,
-            MaxValue = itemsInPeriodTimeout.Max(i => i.WellDepth) ?? 0,
-            MinValue = itemsInPeriodTimeout.Min(i => i.WellDepth) ?? 0,
+            MaxValue = sparseItems.Max(i => i.WellDepth) ?? 0,
+            MinValue = sparseItems.Min(i => i.WellDepth) ?? 0,
             FontBase = FontBase,
             Series = new()
                 {
@@ -73,7 +73,7 @@ internal class DayDepthCreator : PagesCreatorBase
                 }
         };
 
-        area.Draw(canvas, chartRect, Begin, End - Begin, itemsInPeriodTimeout);
+        area.Draw(canvas, chartRect, Begin, End - Begin, sparseItems);
     }
 
     public override int GetPagesCount()

@@ -88,7 +88,7 @@ internal class Area
 		float fontSize = 8;
 		float fontWidth = fontSize * 5.6f / 8;
 		float left = rectangle.GetLeft();
-		//длина надписи увеличивается в зависимости от срастания значения справа
+		//длина надписи увеличивается в зависимости от возрастания значения справа
 		float right = rectangle.GetRight() - fontWidth * max.ToString(ScaleFormat, CultureInfo.InvariantCulture).Length;
 		int steps = 3;
 		var offset = (right - left) / (steps - 1);

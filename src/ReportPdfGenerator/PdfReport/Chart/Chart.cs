@@ -39,17 +39,17 @@ internal class Chart
 
 	public bool Draw(PdfCanvas canvas, DateTime begin, TimeSpan step)
 	{
-		var data = GetSparedData(begin, step);
+		var data = GetSparseData(begin, step);
 		if (data == null || !data.Any()) return false;
 		drawArea = canvas.GetDocument().GetDefaultPageSize();
-		float offset0 = 10;
+		float spacing = 10;
 		var headerHeight = DrawHeader(canvas);
-		var height = drawArea.GetHeight() - headerHeight - MarginBottom - MarginTop - offset0 * 2;
+		var height = drawArea.GetHeight() - headerHeight - MarginBottom - MarginTop - spacing * 2;
 
 		var rectDepth = new Rectangle(drawArea.GetX() + MarginLeft, drawArea.GetY() + MarginBottom, 70, height);
 		TableSeries?.Draw(canvas, rectDepth, begin, step, data);
 
-		var width = (drawArea.GetWidth() - FeedRegulatorWidth - MarginLeft - MarginRight - rectDepth.GetWidth() - offset0 * (Areas.Count - 1)) / Areas.Count;
+		var width = (drawArea.GetWidth() - FeedRegulatorWidth - MarginLeft - MarginRight - rectDepth.GetWidth() - spacing * (Areas.Count - 1)) / Areas.Count;
 		var bottom = drawArea.GetBottom() + MarginBottom;
 		Rectangle rectModes = new Rectangle(drawArea.GetLeft() + rectDepth.GetWidth() + MarginLeft, bottom, drawArea.GetWidth() - rectDepth.GetWidth() - MarginLeft - MarginRight - FeedRegulatorWidth, height);
 		if (HeaderModes?.Any() == true)
@@ -67,7 +67,7 @@ internal class Chart
 		}
 		for (int i = 0; i < Areas.Count; i++)
 		{
-			var rectArea = new Rectangle(drawArea.GetLeft() + MarginLeft + rectDepth.GetWidth() + (width + offset0) * i, bottom, width, height);
+			var rectArea = new Rectangle(drawArea.GetLeft() + MarginLeft + rectDepth.GetWidth() + (width + spacing) * i, bottom, width, height);
 			Areas[i].FontBase = FontBase;
 			Areas[i].Draw(canvas, rectArea, begin, step, data);
 		}
@@ -141,7 +141,7 @@ internal class Chart
 		canvas.EndPath();
 	}
 
-	IEnumerable<DataSaubReport> GetSparedData(DateTime begin, TimeSpan step)
+	IEnumerable<DataSaubReport> GetSparseData(DateTime begin, TimeSpan step)
 	{
 		try
 		{
