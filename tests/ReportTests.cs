@@ -182,11 +182,12 @@ public class ReportTests
 	[Fact]
 	public void DepthOverview_DrawsRecordsThatStandOffWholeMinutes()
 	{
-		// 6300 records make the ratio 4; each record stands 30 s past a whole minute
+		// 6300 records make the ratio 4, and so do the first chart page's 4096; each record stands 30 s past a whole minute
 		var source = new TestDataSource { Start = new(2026, 3, 1, 16, 30, 30, DateTimeKind.Utc), Length = TimeSpan.FromHours(105) };
-		using var pdf = Make(source, g => { g.WithCharts = true; g.Step = TimeSpan.FromHours(2); }, out _);
+		using var pdf = Make(source, g => { g.WithCharts = true; g.Step = TimeSpan.FromMinutes(64); }, out int pagesCount);
 
 		Assert.Contains(pdf.GetPage(2).Paths, p => p.IsStroked && p.StrokeColor!.ToRGBValues() == (0, 0, 0));
+		Assert.Equal(pagesCount, pdf.NumberOfPages);
 	}
 
 	[Fact]

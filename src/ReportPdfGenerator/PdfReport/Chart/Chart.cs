@@ -152,7 +152,7 @@ internal class Chart
 			var cnt = data.Count();
 			int ratio = (int)Math.Ceiling(cnt * 1d / 1024);
 			if (ratio > 1)
-				data = data.Where(d => (((d.Date.DayOfYear * 24 + d.Date.Hour) * 60 + d.Date.Minute) * 60 + d.Date.Second) % ratio == 0).ToList();
+				data = data.Where(d => (long)(d.Date - data[0].Date).TotalSeconds % ratio == 0).ToList();
 			var list = data.Select(d =>
 			{
 				d.Date = d.Date.ToTimeZoneOffsetHours(info.TimeZoneOffsetTotalHours);
